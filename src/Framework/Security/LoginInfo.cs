@@ -194,7 +194,7 @@ namespace TrackIt.Core.Security {
         }
 
         //if impersonating a user, need the username of the user and the component performing the impersonation
-        if (ValueUtility.IsEmptyOrNullString(loginName) && ValueUtility.IsEmptyOrNullString(impersonationLoginName)) {
+        if (ValueUtility.IsEmptyOrNullString(loginName) || ValueUtility.IsEmptyOrNullString(impersonationLoginName)) {
           throw new AuthenticationException(
             SecurityErrorCode.InvalidLoginInformation,
             "Impersonation login requires both technician and system component login information");
@@ -205,7 +205,7 @@ namespace TrackIt.Core.Security {
       if (loginType == LoginType.EndUserImpersonation) {
 
         //if impersonating a user, need the username of the user and the component performing the impersonation
-        if (ValueUtility.IsEmptyOrNullString(loginName) && ValueUtility.IsEmptyOrNullString(impersonationLoginName)) {
+        if (ValueUtility.IsEmptyOrNullString(loginName) || ValueUtility.IsEmptyOrNullString(impersonationLoginName)) {
           throw new AuthenticationException(
             SecurityErrorCode.InvalidLoginInformation,
             "Impersonation login requires both end-user and system component login information");
