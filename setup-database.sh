@@ -1,0 +1,29 @@
+#!/usr/bin/env bash
+# Sets up the database of the security component: installs PostgreSQL with apt-get where it is
+# missing, starts it, creates the role and the database named in src/TrackIt.Core.Security.config
+# (and sets the role's password to the configured one) and applies
+# src/TrackIt.Core.Security.cs/Security.sql. It can run again and again. Run it as root.
+set -euo pipefail
+cd "$(dirname "$0")"
+
+config=src/TrackIt.Core.Security.config
+setting() { sed -n "s/.*<setting name=\"$1\" value=\"\([^\"]*\)\".*/\1/p" "$config"; }
+server=$(setting Server) database=$(setting Database) user=$(setting UserName) password=$(setting Password)
+
+if ! command -v pg_lsclusters >/dev/null || [ -z "$(pg_lsclusters -h)" ]; then
+  apt-get update
+  DEBIAN_FRONTEND=noninteractive apt-get install -y postgresql
+fi
+
+read -r version cluster _ status _ < <(pg_lsclusters -h | head -n 1)
+[ "$status" = online ] || pg_ctlcluster "$version" "$cluster" start
+
+runuser -u postgres -- psql -v ON_ERROR_STOP=1 -q -d postgres <<SQL
+SELECT 'CREATE ROLE "$user"' WHERE NOT EXISTS (SELECT FROM pg_roles WHERE rolname = '$user')\gexec
+ALTER ROLE "$user" LOGIN PASSWORD '$password';
+SELECT 'CREATE DATABASE "$database" OWNER "$user"' WHERE NOT EXISTS (SELECT FROM pg_database WHERE datname = '$database')\gexec
+SQL
+
+PGPASSWORD=$password PGOPTIONS='-c client_min_messages=warning' \
+  psql -v ON_ERROR_STOP=1 -q -h "$server" -U "$user" -d "$database" -f src/TrackIt.Core.Security.cs/Security.sql
+echo "Database $database is ready on $server for $user."
