@@ -268,8 +268,8 @@ namespace TrackIt.Core.Security
 
 		/// <summary>
 		/// Returns the permission of the credentials on each operation: None for ended or unknown credentials
-		/// and for an operation never registered, Execute for full rights, else the highest that a role grants,
-		/// and the operation's default where no role names it.
+		/// and for an operation never registered, Execute for full rights, else the highest that a role of the
+		/// principal grants, and the operation's default where no role at all names it.
 		/// </summary>
 		public SecurableOperationPermissionDictionary GetPermissions(SecurityCredentials credentials, IEnumerable<SecurableOperation> operations)
 		{
@@ -278,13 +278,13 @@ namespace TrackIt.Core.Security
 
 		/// <summary>
 		/// Returns the permissions of the credentials on each piece of data: None for ended or unknown
-		/// credentials, full control for full rights, else those that the roles grant, OR-ed, and the
-		/// data's default where no role names it.
+		/// credentials, full control for full rights, else those that the roles of the principal grant, OR-ed,
+		/// and the data's default where no role at all names it.
 		/// </summary>
 		public SecurableDataPermissionDictionary GetPermissions(SecurityCredentials credentials, IEnumerable<SecurableData> data)
 		{
 			Principal principal = FindPrincipal(credentials);
-			List<SecurityRole> roles = GetRoles(principal);
+			List<SecurityRole> roles = principal != null && principal.FullRights ? new List<SecurityRole>() : GetRoles(principal);
 			var permissions = new SecurableDataPermissionDictionary();
 
 			foreach (SecurableData datum in data)
@@ -299,9 +299,13 @@ namespace TrackIt.Core.Security
 				{
 					permissions.Add(datum, SecurableData.FullControlPermissions);
 				}
+				else if (granted.Count > 0)
+				{
+					permissions.Add(datum, granted.Aggregate((all, permission) => all | permission));
+				}
 				else
 				{
-					permissions.Add(datum, granted.Count == 0 ? datum.DefaultPermission : granted.Aggregate((all, permission) => all | permission));
+					permissions.Add(datum, IsNamedByAnyRole("security_role_data", "field", datum, datum.Field.ToString()) ? SecurableDataPermission.None : datum.DefaultPermission);
 				}
 			}
 
@@ -525,7 +529,7 @@ namespace TrackIt.Core.Security
 
 		private SecurableOperationPermissionDictionary GetPermissions(Principal principal, IEnumerable<SecurableOperation> operations)
 		{
-			List<SecurityRole> roles = GetRoles(principal);
+			List<SecurityRole> roles = principal != null && principal.FullRights ? new List<SecurityRole>() : GetRoles(principal);
 			var permissions = new SecurableOperationPermissionDictionary();
 
 			foreach (SecurableOperation operation in operations)
@@ -540,13 +544,27 @@ namespace TrackIt.Core.Security
 				{
 					permissions.Add(operation, SecurableOperationPermission.Execute);
 				}
+				else if (granted.Count > 0)
+				{
+					permissions.Add(operation, granted.Max());
+				}
 				else
 				{
-					permissions.Add(operation, granted.Count == 0 ? operation.DefaultPermission : granted.Max());
+					permissions.Add(operation, IsNamedByAnyRole("security_role_operation", "domain", operation, operation.Domain) ? SecurableOperationPermission.None : operation.DefaultPermission);
 				}
 			}
 
 			return permissions;
+		}
+
+		/// <summary>
+		/// Returns true where a role, of whichever principal, names the securable: from then on only the roles
+		/// decide, and its default permission no longer applies.
+		/// </summary>
+		private bool IsNamedByAnyRole(string table, string groupColumn, Securable securable, string group)
+		{
+			return Read(OwnSession, "SELECT 1 FROM " + table + " WHERE lower(application) = lower($1) AND lower(" + groupColumn + ") = lower($2) AND lower(name) = lower($3) LIMIT 1",
+				reader => true, securable.Application, group, securable.Name).Count > 0;
 		}
 
 		private static bool IsRegistered(SecurableOperation operation)

@@ -1,0 +1,159 @@
+using System.Linq;
+using Npgsql;
+using TrackIt.Core.BOM.Administration;
+using TrackIt.Core.Credential;
+using TrackIt.Core.DataAccess;
+using Xunit;
+
+namespace TrackIt.Core.Security.Tests
+{
+	/// <summary>
+	/// Jobs 7 and 8: roles, policies, administrators and the database password.
+	/// </summary>
+	public class RoleTests
+	{
+		private static T Call<T>(System.Func<Security, T> call)
+		{
+			using (Security security = SecurityFactory.GetInstance())
+			{
+				return call(security);
+			}
+		}
+
+		[Fact]
+		public void AddedRoleIsReadBackWholeUpdatedAndDeleted()
+		{
+			var close = new SecurableOperation("RoleTests", "Close", "Close tickets", SecurableOperationPermission.None);
+			var sales = new SecurableData(SecureDataField.Department, "Sales");
+			SecurityRole role = Database.AddTechnicianRole(
+				new SecurableOperationPermissionDictionary { { close, SecurableOperationPermission.Execute } },
+				new SecurableDataPermissionDictionary { { sales, SecurableDataPermission.View | SecurableDataPermission.Add } });
+			SecurityCredentials administrator = Database.AuthenticateComponent();
+			Assert.True(role.Id > 0);
+
+			using (DBSession dbSession = Database.Open())
+			{
+				SecurityRole read = Call(security => security.GetRole(dbSession, administrator, role.Id));
+				Assert.Equal("Test role", read.Name);
+				Assert.Equal("A role of the tests", read.Description);
+				Assert.False(read.IsPublic);
+				Assert.Equal(Database.Technician.Id, Assert.Single(read.Technicians).Id);
+				Assert.Equal(SecurableOperationPermission.Execute, read.GetPermissions(close));
+				Assert.Equal(SecurableDataPermission.View | SecurableDataPermission.Add, read.GetPermissions(sales));
+				Assert.Contains("Test role", Call(security => security.GetRolesForCredentials(Database.AuthenticateTechnician())).Keys);
+
+				role.Name = "Renamed role";
+				role.IsPublic = true;
+				role.Technicians.Clear();
+				role.OperationsPermissions[close] = SecurableOperationPermission.None;
+				AdministratorSecurity.UpdateRole(dbSession, administrator, role);
+
+				read = Call(security => security.GetRole(dbSession, administrator, role.Id));
+				Assert.Equal("Renamed role", read.Name);
+				Assert.True(read.IsPublic);
+				Assert.Empty(read.Technicians);
+				Assert.Equal(SecurableOperationPermission.None, read.GetPermissions(close));
+				Assert.Single(read.DataPermissions);
+
+				AdministratorSecurity.DeleteRole(dbSession, administrator, role);
+				Assert.Null(Call(security => security.GetRole(dbSession, administrator, role.Id)));
+			}
+		}
+
+		[Fact]
+		public void RoleChangesNeedAnAdministratorAndARole()
+		{
+			var role = new SecurityRole("Refused role", "", false, null, null);
+
+			using (DBSession dbSession = Database.Open())
+			{
+				SecurityCredentials technician = Database.AuthenticateTechnician();
+				Assert.Same(SecurityErrorCode.NotAuthorized, Assert.Throws<AuthorizationException>(() => AdministratorSecurity.AddRole(dbSession, technician, role)).ErrorCode);
+				Assert.Throws<AuthorizationException>(() => AdministratorSecurity.UpdateRole(dbSession, technician, role));
+				Assert.Throws<AuthorizationException>(() => AdministratorSecurity.DeleteRole(dbSession, technician, role));
+				Assert.Throws<AuthorizationException>(() => Call(security => security.GetRole(dbSession, technician, 1)));
+
+				var missing = Assert.Throws<SecurityException>(() => AdministratorSecurity.AddRole(dbSession, Database.AuthenticateComponent(), null));
+				Assert.Same(SecurityErrorCode.NullSecurityRole, missing.ErrorCode);
+			}
+
+			Assert.Equal(-1, role.Id);
+		}
+
+		[Fact]
+		public void PolicyHasItsBuiltInRole()
+		{
+			SecurityRole administrator = AdministratorSecurity.GetRoleForPolicy(new Policy("Administrator"));
+			Assert.Equal("Administrator", administrator.Name);
+			Assert.Equal(SecurableOperationPermission.Execute, administrator.GetPermissions(SecuritySecurableOperations.Administrator));
+
+			var missing = Assert.Throws<SecurityException>(() => AdministratorSecurity.GetRoleForPolicy(new Policy("Nothing")));
+			Assert.Same(SecurityErrorCode.PolicyDoesNotExist, missing.ErrorCode);
+			Assert.Equal("Policy does not exist: Nothing", missing.Message);
+		}
+
+		[Fact]
+		public void AdministratorsAreThoseWithTheAdministrationOperation()
+		{
+			LoginInfo technicianLogin = LoginInfoFactory.GetInstance().CreateTechnicianLoginInfo("Tests", "test.technician", Database.TechnicianPassword);
+			SecurityCredentials technician = Database.AuthenticateTechnician();
+
+			Assert.True(Call(security => security.IsAdministrator(Database.AuthenticateComponent())));
+			Assert.False(Call(security => security.IsAdministrator(technician)));
+			Assert.False(Call(security => security.IsAdministrator(technicianLogin)));
+
+			SecurityRole role = Database.AddTechnicianRole(
+				new SecurableOperationPermissionDictionary { { SecuritySecurableOperations.Administrator, SecurableOperationPermission.Execute } }, null);
+
+			try
+			{
+				Assert.True(Call(security => security.IsAdministrator(technician)));
+				Assert.True(Call(security => security.IsAdministrator(technicianLogin)));
+				Assert.False(Call(security => security.IsAdministrator(
+					LoginInfoFactory.GetInstance().CreateTechnicianLoginInfo("Tests", "test.technician", "wrong"))));
+			}
+			finally
+			{
+				Database.DeleteRole(role);
+			}
+		}
+
+		[Fact]
+		public void DatabasePasswordChangeIsSeenOnTheServer()
+		{
+			ConnectionInformation connection;
+			using (DBSession dbSession = Database.Open())
+			{
+				var builder = new NpgsqlConnectionStringBuilder(dbSession.Connection.ConnectionString);
+				connection = new ConnectionInformation(builder.Host, builder.Database, builder.Username, "trackit");
+			}
+
+			SecurityCredentials administrator = Database.AuthenticateComponent();
+
+			try
+			{
+				Assert.Throws<AuthorizationException>(() => Call(security => { security.ChangeDatabasePassword(Database.AuthenticateTechnician(), connection, "x"); return 0; }));
+				Call(security => { security.ChangeDatabasePassword(administrator, connection, "changed'pw"); return 0; });
+
+				Assert.Equal("changed'pw", connection.Password);
+				using (new DBSession(connection))
+				{
+				}
+				Assert.Throws<PostgresException>(() => new DBSession(new ConnectionInformation(connection.Server, connection.Database, connection.UserName, "trackit")));
+			}
+			finally
+			{
+				Call(security => { security.ChangeDatabasePassword(administrator, connection, "trackit"); return 0; });
+			}
+
+			var failed = Assert.Throws<SecurityException>(() => Call(security =>
+			{
+				security.ChangeDatabasePassword(administrator, new ConnectionInformation(connection.Server, connection.Database, connection.UserName, "wrong"), "x");
+				return 0;
+			}));
+			Assert.Same(SecurityErrorCode.PasswordChangeError, failed.ErrorCode);
+			Assert.Equal("Failed to change database user password for user: trackit.", failed.Message);
+			Assert.Equal("trackit", connection.Password);
+		}
+	}
+}
