@@ -10,10 +10,11 @@ config=src/TrackIt.Core.Security.config
 setting() { sed -n "s/.*<setting name=\"$1\" value=\"\([^\"]*\)\".*/\1/p" "$config"; }
 server=$(setting Server) database=$(setting Database) user=$(setting UserName) password=$(setting Password)
 
-if ! command -v pg_lsclusters >/dev/null || [ -z "$(pg_lsclusters -h)" ]; then
+if ! compgen -G '/usr/lib/postgresql/*/bin/postgres' >/dev/null; then
   apt-get update
   DEBIAN_FRONTEND=noninteractive apt-get install -y postgresql
 fi
+[ -n "$(pg_lsclusters -h)" ] || pg_createcluster "$(ls /usr/lib/postgresql | sort -V | tail -n 1)" main
 
 read -r version cluster _ status _ < <(pg_lsclusters -h | head -n 1)
 [ "$status" = online ] || pg_ctlcluster "$version" "$cluster" start
