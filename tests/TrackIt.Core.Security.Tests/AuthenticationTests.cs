@@ -1,4 +1,3 @@
-using System;
 using TrackIt.Core.Configuration;
 using TrackIt.Core.Credential;
 using TrackIt.Framework.Component;
@@ -21,18 +20,10 @@ namespace TrackIt.Core.Security.Tests
 			UserSecurity.RegisterSecurableOperations(new[] { Operation });
 		}
 
-		private static T Call<T>(Func<Security, T> call)
-		{
-			using (Security security = SecurityFactory.GetInstance())
-			{
-				return call(security);
-			}
-		}
-
 		private static SecurityErrorCode Refusal(LoginInfo loginInformation)
 		{
-			Assert.False(Call(security => security.IsValidLoginNameAndPassword(loginInformation)));
-			Assert.Throws<AuthenticationException>(() => Call(security => { security.ValidateLoginInformation(loginInformation); return 0; }));
+			Assert.False(Database.Call(security => security.IsValidLoginNameAndPassword(loginInformation)));
+			Assert.Throws<AuthenticationException>(() => Database.Call(security => { security.ValidateLoginInformation(loginInformation); return 0; }));
 			return (SecurityErrorCode)Assert.Throws<AuthenticationException>(() => Database.Authenticate(loginInformation)).ErrorCode;
 		}
 
@@ -57,8 +48,8 @@ namespace TrackIt.Core.Security.Tests
 		{
 			SecurityCredentials credentials = Database.AuthenticateTechnician();
 			Assert.Equal("test.technician", credentials.PrincipalName);
-			Assert.True(Call(security => security.IsAuthorizedSystemAccess(credentials)));
-			Assert.True(Call(security => security.IsValidLoginNameAndPassword(Logins.CreateTechnicianLoginInfo("Tests", "test.technician", Database.TechnicianPassword))));
+			Assert.True(Database.Call(security => security.IsAuthorizedSystemAccess(credentials)));
+			Assert.True(Database.Call(security => security.IsValidLoginNameAndPassword(Logins.CreateTechnicianLoginInfo("Tests", "test.technician", Database.TechnicianPassword))));
 
 			Assert.Same(SecurityErrorCode.CouldNotAuthenticateCredentials, Refusal(Logins.CreateTechnicianLoginInfo("Tests", "test.technician", "wrong")));
 			Assert.Same(SecurityErrorCode.CouldNotAuthenticateCredentials, Refusal(Logins.CreateTechnicianLoginInfo("Tests", "test.nobody", "wrong")));
@@ -128,16 +119,16 @@ namespace TrackIt.Core.Security.Tests
 		[Fact]
 		public void ComponentNameAndTestNameAreAuthenticated()
 		{
-			SecurityCredentials component = Call(security => security.Authenticate(new ComponentName(Database.Component)));
+			SecurityCredentials component = Database.Call(security => security.Authenticate(new ComponentName(Database.Component)));
 			Assert.Equal(SecurableOperationPermission.Execute, UserSecurity.GetPermissions(component, Operation));
-			var unknown = Assert.Throws<AuthenticationException>(() => Call(security => security.Authenticate(new ComponentName("test.nothing"))));
+			var unknown = Assert.Throws<AuthenticationException>(() => Database.Call(security => security.Authenticate(new ComponentName("test.nothing"))));
 			Assert.Equal("Invalid system component login test.nothing", unknown.Message);
 
 			var testName = new TestName("Authentication");
 			var other = new SecurableOperation("AuthenticationTests", "Other", "Other", SecurableOperationPermission.Execute);
 			UserSecurity.RegisterSecurableOperations(new[] { other });
 			testName.OperationPermissions.Add(Operation, SecurableOperationPermission.Execute);
-			SecurityCredentials test = Call(security => security.Authenticate(testName));
+			SecurityCredentials test = Database.Call(security => security.Authenticate(testName));
 
 			Assert.Equal("Test-Authentication", test.PrincipalName);
 			Assert.True(UserSecurity.IsAuthorized(test, Operation, SecurableOperationPermission.Execute));
@@ -148,19 +139,19 @@ namespace TrackIt.Core.Security.Tests
 		public void EndedCredentialsAreRefused()
 		{
 			SecurityCredentials component = Database.AuthenticateComponent();
-			Call(security => { security.InvalidateCredentials(component); return 0; });
+			Database.Call(security => { security.InvalidateCredentials(component); return 0; });
 
-			Assert.False(Call(security => security.IsAuthorizedSystemAccess(component)));
-			var refused = Assert.Throws<AuthorizationException>(() => Call(security => { security.AuthorizeSystemAccess(component); return 0; }));
+			Assert.False(Database.Call(security => security.IsAuthorizedSystemAccess(component)));
+			var refused = Assert.Throws<AuthorizationException>(() => Database.Call(security => { security.AuthorizeSystemAccess(component); return 0; }));
 			Assert.Same(SecurityErrorCode.InvalidCredentials, refused.ErrorCode);
 			Assert.Equal(SecurableOperationPermission.None, UserSecurity.GetPermissions(component, Operation));
 
 			LoginInfo endUser = Logins.CreateEndUserLoginInfo("Tests", "test.enduser", Database.EndUserPassword, AuthenticationType.TrackIt);
 			SecurityCredentials first = Database.Authenticate(endUser);
 			SecurityCredentials second = Database.Authenticate(endUser);
-			Assert.False(Call(security => security.IsAuthorizedSystemAccess(first)));
-			Call(security => { security.AuthorizeSystemAccess(second); return 0; });
-			Assert.True(Call(security => security.IsAuthorizedSystemAccess(Database.AuthenticateTechnician())));
+			Assert.False(Database.Call(security => security.IsAuthorizedSystemAccess(first)));
+			Database.Call(security => { security.AuthorizeSystemAccess(second); return 0; });
+			Assert.True(Database.Call(security => security.IsAuthorizedSystemAccess(Database.AuthenticateTechnician())));
 		}
 	}
 }

@@ -47,14 +47,22 @@ namespace TrackIt.Core.Security.Tests
 		}
 
 		/// <summary>
+		/// Makes the call on an instance from SecurityFactory.
+		/// </summary>
+		public static T Call<T>(System.Func<Security, T> call)
+		{
+			using (Security security = SecurityFactory.GetInstance())
+			{
+				return call(security);
+			}
+		}
+
+		/// <summary>
 		/// Authenticates the login through SecurityFactory.
 		/// </summary>
 		public static SecurityCredentials Authenticate(LoginInfo loginInformation)
 		{
-			using (Security security = SecurityFactory.GetInstance())
-			{
-				return security.Authenticate(loginInformation);
-			}
+			return Call(security => security.Authenticate(loginInformation));
 		}
 
 		/// <summary>

@@ -12,14 +12,6 @@ namespace TrackIt.Core.Security.Tests
 	/// </summary>
 	public class RoleTests
 	{
-		private static T Call<T>(System.Func<Security, T> call)
-		{
-			using (Security security = SecurityFactory.GetInstance())
-			{
-				return call(security);
-			}
-		}
-
 		[Fact]
 		public void AddedRoleIsReadBackWholeUpdatedAndDeleted()
 		{
@@ -33,14 +25,14 @@ namespace TrackIt.Core.Security.Tests
 
 			using (DBSession dbSession = Database.Open())
 			{
-				SecurityRole read = Call(security => security.GetRole(dbSession, administrator, role.Id));
+				SecurityRole read = Database.Call(security => security.GetRole(dbSession, administrator, role.Id));
 				Assert.Equal("Test role", read.Name);
 				Assert.Equal("A role of the tests", read.Description);
 				Assert.False(read.IsPublic);
 				Assert.Equal(Database.Technician.Id, Assert.Single(read.Technicians).Id);
 				Assert.Equal(SecurableOperationPermission.Execute, read.GetPermissions(close));
 				Assert.Equal(SecurableDataPermission.View | SecurableDataPermission.Add, read.GetPermissions(sales));
-				Assert.Contains("Test role", Call(security => security.GetRolesForCredentials(Database.AuthenticateTechnician())).Keys);
+				Assert.Contains("Test role", Database.Call(security => security.GetRolesForCredentials(Database.AuthenticateTechnician())).Keys);
 
 				role.Name = "Renamed role";
 				role.IsPublic = true;
@@ -48,7 +40,7 @@ namespace TrackIt.Core.Security.Tests
 				role.OperationsPermissions[close] = SecurableOperationPermission.None;
 				AdministratorSecurity.UpdateRole(dbSession, administrator, role);
 
-				read = Call(security => security.GetRole(dbSession, administrator, role.Id));
+				read = Database.Call(security => security.GetRole(dbSession, administrator, role.Id));
 				Assert.Equal("Renamed role", read.Name);
 				Assert.True(read.IsPublic);
 				Assert.Empty(read.Technicians);
@@ -56,7 +48,7 @@ namespace TrackIt.Core.Security.Tests
 				Assert.Single(read.DataPermissions);
 
 				AdministratorSecurity.DeleteRole(dbSession, administrator, role);
-				Assert.Null(Call(security => security.GetRole(dbSession, administrator, role.Id)));
+				Assert.Null(Database.Call(security => security.GetRole(dbSession, administrator, role.Id)));
 			}
 		}
 
@@ -71,7 +63,7 @@ namespace TrackIt.Core.Security.Tests
 				Assert.Same(SecurityErrorCode.NotAuthorized, Assert.Throws<AuthorizationException>(() => AdministratorSecurity.AddRole(dbSession, technician, role)).ErrorCode);
 				Assert.Throws<AuthorizationException>(() => AdministratorSecurity.UpdateRole(dbSession, technician, role));
 				Assert.Throws<AuthorizationException>(() => AdministratorSecurity.DeleteRole(dbSession, technician, role));
-				Assert.Throws<AuthorizationException>(() => Call(security => security.GetRole(dbSession, technician, 1)));
+				Assert.Throws<AuthorizationException>(() => Database.Call(security => security.GetRole(dbSession, technician, 1)));
 
 				var missing = Assert.Throws<SecurityException>(() => AdministratorSecurity.AddRole(dbSession, Database.AuthenticateComponent(), null));
 				Assert.Same(SecurityErrorCode.NullSecurityRole, missing.ErrorCode);
@@ -98,18 +90,18 @@ namespace TrackIt.Core.Security.Tests
 			LoginInfo technicianLogin = LoginInfoFactory.GetInstance().CreateTechnicianLoginInfo("Tests", "test.technician", Database.TechnicianPassword);
 			SecurityCredentials technician = Database.AuthenticateTechnician();
 
-			Assert.True(Call(security => security.IsAdministrator(Database.AuthenticateComponent())));
-			Assert.False(Call(security => security.IsAdministrator(technician)));
-			Assert.False(Call(security => security.IsAdministrator(technicianLogin)));
+			Assert.True(Database.Call(security => security.IsAdministrator(Database.AuthenticateComponent())));
+			Assert.False(Database.Call(security => security.IsAdministrator(technician)));
+			Assert.False(Database.Call(security => security.IsAdministrator(technicianLogin)));
 
 			SecurityRole role = Database.AddTechnicianRole(
 				new SecurableOperationPermissionDictionary { { SecuritySecurableOperations.Administrator, SecurableOperationPermission.Execute } }, null);
 
 			try
 			{
-				Assert.True(Call(security => security.IsAdministrator(technician)));
-				Assert.True(Call(security => security.IsAdministrator(technicianLogin)));
-				Assert.False(Call(security => security.IsAdministrator(
+				Assert.True(Database.Call(security => security.IsAdministrator(technician)));
+				Assert.True(Database.Call(security => security.IsAdministrator(technicianLogin)));
+				Assert.False(Database.Call(security => security.IsAdministrator(
 					LoginInfoFactory.GetInstance().CreateTechnicianLoginInfo("Tests", "test.technician", "wrong"))));
 			}
 			finally
@@ -132,8 +124,8 @@ namespace TrackIt.Core.Security.Tests
 
 			try
 			{
-				Assert.Throws<AuthorizationException>(() => Call(security => { security.ChangeDatabasePassword(Database.AuthenticateTechnician(), connection, "x"); return 0; }));
-				Call(security => { security.ChangeDatabasePassword(administrator, connection, "changed'pw"); return 0; });
+				Assert.Throws<AuthorizationException>(() => Database.Call(security => { security.ChangeDatabasePassword(Database.AuthenticateTechnician(), connection, "x"); return 0; }));
+				Database.Call(security => { security.ChangeDatabasePassword(administrator, connection, "changed'pw"); return 0; });
 
 				Assert.Equal("changed'pw", connection.Password);
 				using (new DBSession(connection))
@@ -143,10 +135,10 @@ namespace TrackIt.Core.Security.Tests
 			}
 			finally
 			{
-				Call(security => { security.ChangeDatabasePassword(administrator, connection, "trackit"); return 0; });
+				Database.Call(security => { security.ChangeDatabasePassword(administrator, connection, "trackit"); return 0; });
 			}
 
-			var failed = Assert.Throws<SecurityException>(() => Call(security =>
+			var failed = Assert.Throws<SecurityException>(() => Database.Call(security =>
 			{
 				security.ChangeDatabasePassword(administrator, new ConnectionInformation(connection.Server, connection.Database, connection.UserName, "wrong"), "x");
 				return 0;

@@ -30,13 +30,5 @@ namespace TrackIt.Framework.ErrorHandling
 		{
 			get { return _code; }
 		}
-
-		/// <summary>
-		/// Returns the code.
-		/// </summary>
-		public override string ToString()
-		{
-			return _code;
-		}
 	}
 }
