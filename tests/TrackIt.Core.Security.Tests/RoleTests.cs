@@ -1,4 +1,3 @@
-using System.Linq;
 using Npgsql;
 using TrackIt.Core.BOM.Administration;
 using TrackIt.Core.Credential;
@@ -113,13 +112,9 @@ namespace TrackIt.Core.Security.Tests
 		[Fact]
 		public void DatabasePasswordChangeIsSeenOnTheServer()
 		{
-			ConnectionInformation connection;
-			using (DBSession dbSession = Database.Open())
-			{
-				var builder = new NpgsqlConnectionStringBuilder(dbSession.Connection.ConnectionString);
-				connection = new ConnectionInformation(builder.Host, builder.Database, builder.Username, "trackit");
-			}
-
+			OtherSecurityConfiguration settings = Security.ConfigurationManager.OtherConfiguration;
+			string password = settings["Password"];
+			var connection = new ConnectionInformation(settings["Server"], settings["Database"], settings["UserName"], password);
 			SecurityCredentials administrator = Database.AuthenticateComponent();
 
 			try
@@ -131,11 +126,11 @@ namespace TrackIt.Core.Security.Tests
 				using (new DBSession(connection))
 				{
 				}
-				Assert.Throws<PostgresException>(() => new DBSession(new ConnectionInformation(connection.Server, connection.Database, connection.UserName, "trackit")));
+				Assert.Throws<PostgresException>(() => new DBSession(new ConnectionInformation(connection.Server, connection.Database, connection.UserName, password)));
 			}
 			finally
 			{
-				Database.Call(security => { security.ChangeDatabasePassword(administrator, connection, "trackit"); return 0; });
+				Database.Call(security => { security.ChangeDatabasePassword(administrator, connection, password); return 0; });
 			}
 
 			var failed = Assert.Throws<SecurityException>(() => Database.Call(security =>
@@ -144,8 +139,8 @@ namespace TrackIt.Core.Security.Tests
 				return 0;
 			}));
 			Assert.Same(SecurityErrorCode.PasswordChangeError, failed.ErrorCode);
-			Assert.Equal("Failed to change database user password for user: trackit.", failed.Message);
-			Assert.Equal("trackit", connection.Password);
+			Assert.Equal("Failed to change database user password for user: " + connection.UserName + ".", failed.Message);
+			Assert.Equal(password, connection.Password);
 		}
 	}
 }
