@@ -73,11 +73,7 @@ namespace TrackIt.Core.Security.Tests
 			Assert.Same(SecurityErrorCode.TrustedAuthenticationForTechniciansDisabled, Refusal(technician));
 
 			ConfigurationSection original = Security.Configuration;
-			var trusted = new ConfigurationSection();
-			foreach (var setting in original)
-			{
-				trusted.Add(setting.Key, setting.Value);
-			}
+			ConfigurationSection trusted = Security.Configuration;
 			trusted["TrustedAuthenticationForTechnicians"] = "true";
 
 			try

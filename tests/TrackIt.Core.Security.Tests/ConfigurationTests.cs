@@ -17,11 +17,8 @@ namespace TrackIt.Core.Security.Tests
 
 			try
 			{
-				var changed = new ConfigurationSection { { "Extra", "one" } };
-				foreach (var setting in original)
-				{
-					changed.Add(setting.Key, setting.Value);
-				}
+				ConfigurationSection changed = Security.Configuration;
+				changed.Add("Extra", "one");
 
 				Security.SaveConfiguration(changed);
 				Assert.Equal("one", Security.Configuration["Extra"]);
