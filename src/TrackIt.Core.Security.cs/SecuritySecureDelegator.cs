@@ -374,11 +374,18 @@ namespace TrackIt.Core.Security
 		}
 
 		/// <summary>
-		/// Deletes the role with its technicians and permissions.
+		/// Deletes the role with its technicians and permissions. A role built in for a policy stays: without it,
+		/// no role might name the policy's operations, and their default permissions would apply to everyone.
 		/// </summary>
 		public void DeleteRole(DBSession dbSession, SecurityCredentials credentials, SecurityRole role)
 		{
 			AssertRoleChange(credentials, role);
+
+			if (Read(dbSession, "SELECT 1 FROM security_role WHERE id = $1 AND policy_name IS NOT NULL", reader => true, role.Id).Count > 0)
+			{
+				throw new AuthorizationException(SecurityErrorCode.NotAuthorized);
+			}
+
 			Execute(dbSession, "DELETE FROM security_role WHERE id = $1", role.Id);
 		}
 

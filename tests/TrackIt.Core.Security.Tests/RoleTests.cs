@@ -81,6 +81,14 @@ namespace TrackIt.Core.Security.Tests
 			var missing = Assert.Throws<SecurityException>(() => AdministratorSecurity.GetRoleForPolicy(new Policy("Nothing")));
 			Assert.Same(SecurityErrorCode.PolicyDoesNotExist, missing.ErrorCode);
 			Assert.Equal("Policy does not exist: Nothing", missing.Message);
+
+			// The built-in role stays, and with it the technicians' lack of the Administration operation.
+			using (DBSession dbSession = Database.Open())
+			{
+				Assert.Throws<AuthorizationException>(() => AdministratorSecurity.DeleteRole(dbSession, Database.AuthenticateComponent(), administrator));
+			}
+
+			Assert.False(Database.Call(security => security.IsAdministrator(Database.AuthenticateTechnician())));
 		}
 
 		[Fact]
