@@ -7,7 +7,7 @@ using Xunit;
 namespace TrackIt.Core.Security.Tests
 {
 	/// <summary>
-	/// Jobs 4 and 5: SecurityFactory's instances, and authentication through them.
+	/// SecurityFactory's instances, and authentication through them.
 	/// </summary>
 	public class AuthenticationTests
 	{

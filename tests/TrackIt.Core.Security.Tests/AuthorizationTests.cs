@@ -4,7 +4,7 @@ using Xunit;
 namespace TrackIt.Core.Security.Tests
 {
 	/// <summary>
-	/// Job 6: what UserSecurity answers from roles, defaults, registration and full rights.
+	/// What UserSecurity answers from roles, defaults, registration and full rights.
 	/// </summary>
 	public class AuthorizationTests
 	{

@@ -4,7 +4,7 @@ using Xunit;
 namespace TrackIt.Core.Security.Tests
 {
 	/// <summary>
-	/// Job 3: the component's configuration, saved and read back.
+	/// The component's configuration, saved and read back.
 	/// </summary>
 	public class ConfigurationTests
 	{

@@ -8,7 +8,7 @@ using Xunit;
 namespace TrackIt.Core.Security.Tests
 {
 	/// <summary>
-	/// Job 10: every exception carries its error code and that code's default message.
+	/// Every exception carries its error code and that code's default message.
 	/// </summary>
 	public class ErrorTests
 	{

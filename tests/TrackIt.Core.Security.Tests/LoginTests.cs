@@ -4,7 +4,7 @@ using Xunit;
 namespace TrackIt.Core.Security.Tests
 {
 	/// <summary>
-	/// Job 1: LoginInfoFactory's logins, LoginInfo's validation and PrincipalName.
+	/// LoginInfoFactory's logins, LoginInfo's validation and PrincipalName.
 	/// </summary>
 	public class LoginTests
 	{

@@ -5,7 +5,7 @@ using Xunit;
 namespace TrackIt.Core.Security.Tests
 {
 	/// <summary>
-	/// Job 9: the configured observer hears every call.
+	/// The configured observer hears every call.
 	/// </summary>
 	public class ObserverTests
 	{

@@ -7,7 +7,7 @@ using Xunit;
 namespace TrackIt.Core.Security.Tests
 {
 	/// <summary>
-	/// Jobs 7 and 8: roles, policies, administrators and the database password.
+	/// Roles, policies, administrators and the database password.
 	/// </summary>
 	public class RoleTests
 	{

@@ -6,7 +6,7 @@ using Xunit;
 namespace TrackIt.Core.Security.Tests
 {
 	/// <summary>
-	/// Job 2: operations and data, the component's operations, the collections, the permission
+	/// Operations and data, the component's operations, the collections, the permission
 	/// dictionaries, SecurityRole and SecurityRoleDictionary.
 	/// </summary>
 	public class SecurableTests
