@@ -15,9 +15,6 @@ namespace TrackIt.Core.Security
 		/// <param name="dbSession">Database session.</param>
 		/// <param name="credentials">Security credentials.</param>
 		/// <param name="role">SecurityRole.</param>
-		/// <remarks>
-		///		Functional Area: feature018 Management_CRM.
-		/// </remarks>
 		public static void AddRole(DBSession dbSession, SecurityCredentials credentials, SecurityRole role)
 		{
 			using (Security SecurityOb = SecurityFactory.GetInstance())
@@ -57,9 +54,6 @@ namespace TrackIt.Core.Security
 		/// <param name="dbSession">Database session.</param>
 		/// <param name="credentials">Security credentials.</param>
 		/// <param name="role">SecurityRole.</param>
-		/// <remarks>
-		///		Functional Area: feature018 Management_CRM.
-		/// </remarks>
 		public static void DeleteRole(DBSession dbSession, SecurityCredentials credentials, SecurityRole role)
 		{
 			using (Security SecurityOb = SecurityFactory.GetInstance())
@@ -74,9 +68,6 @@ namespace TrackIt.Core.Security
 		/// <param name="dbSession">Database session.</param>
 		/// <param name="credentials">Security credentials.</param>
 		/// <param name="role">SecurityRole.</param>
-		/// <remarks>
-		///		Functional Area: feature018 Management_CRM.
-		/// </remarks>
 		public static void UpdateRole(DBSession dbSession, SecurityCredentials credentials, SecurityRole role)
 		{
 			using (Security SecurityOb = SecurityFactory.GetInstance())
