@@ -17,9 +17,9 @@ namespace TrackIt.Core.Security
 		/// <param name="role">SecurityRole.</param>
 		public static void AddRole(DBSession dbSession, SecurityCredentials credentials, SecurityRole role)
 		{
-			using (Security SecurityOb = SecurityFactory.GetInstance())
+			using (Security security = SecurityFactory.GetInstance())
 			{
-				SecurityOb.AddRole(dbSession, credentials, role);
+				security.AddRole(dbSession, credentials, role);
 			}
 		}
 
@@ -29,9 +29,9 @@ namespace TrackIt.Core.Security
 		/// <returns>Returns the securable operation collection.</returns>
 		public static SecurableOperationCollection GetRegisteredSecurableOperations()
 		{
-			using (Security SecurityOb = SecurityFactory.GetInstance())
+			using (Security security = SecurityFactory.GetInstance())
 			{
-				return SecurityOb.GetRegisteredSecurableOperations();
+				return security.GetRegisteredSecurableOperations();
 			}
 		}
 
@@ -42,9 +42,9 @@ namespace TrackIt.Core.Security
 		/// <returns>Role.</returns>		
 		public static SecurityRole GetRoleForPolicy(Policy policy)
 		{
-			using (Security SecurityOb = SecurityFactory.GetInstance())
+			using (Security security = SecurityFactory.GetInstance())
 			{
-				return SecurityOb.GetRoleForPolicy(policy);
+				return security.GetRoleForPolicy(policy);
 			}
 		}
 
@@ -56,9 +56,9 @@ namespace TrackIt.Core.Security
 		/// <param name="role">SecurityRole.</param>
 		public static void DeleteRole(DBSession dbSession, SecurityCredentials credentials, SecurityRole role)
 		{
-			using (Security SecurityOb = SecurityFactory.GetInstance())
+			using (Security security = SecurityFactory.GetInstance())
 			{
-				SecurityOb.DeleteRole(dbSession, credentials, role);
+				security.DeleteRole(dbSession, credentials, role);
 			}
 		}
 
@@ -70,9 +70,9 @@ namespace TrackIt.Core.Security
 		/// <param name="role">SecurityRole.</param>
 		public static void UpdateRole(DBSession dbSession, SecurityCredentials credentials, SecurityRole role)
 		{
-			using (Security SecurityOb = SecurityFactory.GetInstance())
+			using (Security security = SecurityFactory.GetInstance())
 			{
-				SecurityOb.UpdateRole(dbSession, credentials, role);
+				security.UpdateRole(dbSession, credentials, role);
 			}
 		}
 	}
