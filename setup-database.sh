@@ -2,7 +2,7 @@
 # Sets up the database of the security component: installs PostgreSQL with apt-get where it is
 # missing, starts it, creates the role and the database named in src/TrackIt.Core.Security.config
 # (and sets the role's password to the configured one) and applies
-# src/TrackIt.Core.Security.cs/Security.sql. It can run again and again. Run it as root.
+# src/Core/Security/Security.sql. It can run again and again. Run it as root.
 set -euo pipefail
 cd "$(dirname "$0")"
 
@@ -26,5 +26,5 @@ SELECT 'CREATE DATABASE "$database" OWNER "$user"' WHERE NOT EXISTS (SELECT FROM
 SQL
 
 PGPASSWORD=$password PGOPTIONS='-c client_min_messages=warning' \
-  psql -v ON_ERROR_STOP=1 -q -h "$server" -U "$user" -d "$database" -f src/TrackIt.Core.Security.cs/Security.sql
+  psql -v ON_ERROR_STOP=1 -q -h "$server" -U "$user" -d "$database" -f src/Core/Security/Security.sql
 echo "Database $database is ready on $server for $user."
