@@ -16,8 +16,12 @@ if ! compgen -G '/usr/lib/postgresql/*/bin/postgres' >/dev/null; then
 fi
 [ -n "$(pg_lsclusters -h)" ] || pg_createcluster "$(ls /usr/lib/postgresql | sort -V | tail -n 1)" main
 
-read -r version cluster _ status _ < <(pg_lsclusters -h | head -n 1)
-[ "$status" = online ] || pg_ctlcluster "$version" "$cluster" start
+read -r version cluster port status _ < <(pg_lsclusters -h | head -n 1)
+if [ "$status" != online ]; then
+  # A socket lock left by a server that no longer runs would stop the start.
+  rm -f "/var/run/postgresql/.s.PGSQL.$port.lock"
+  pg_ctlcluster "$version" "$cluster" start
+fi
 
 runuser -u postgres -- psql -v ON_ERROR_STOP=1 -q -d postgres <<SQL
 SELECT 'CREATE ROLE "$user"' WHERE NOT EXISTS (SELECT FROM pg_roles WHERE rolname = '$user')\gexec
